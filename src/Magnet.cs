@@ -1,0 +1,109 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Set layer Metal for all objects of the environement you want to make metal
+/// 
+/// To make the Magnet attract and be attracted to those pieces of metal add the Magnet script to it.
+/// </summary>
+
+
+[RequireComponent(typeof(Rigidbody2D))]
+public class Magnet : MonoBehaviour {
+
+	// Used to expose the possibility of choosing which parts of the magnet to apply forces
+	public enum MagMode
+	{
+		disabled = (0),
+		self = (1 << 0),
+		other = (1 << 1),
+		both = (self | other),
+		
+	}
+
+	public float _strength;
+	public float _range;
+	public float _coneAngle;
+	public MagMode _type;
+	protected Rigidbody2D _rb;
+	protected Vector2 _force;
+	protected struct MagObj {
+		public Rigidbody2D other;
+		public Vector2 force;
+	}
+	protected List<MagObj> _other;
+
+	/// <summary>
+	/// The layer index is converted to a bit mask for the cast filter.
+	/// </summary>
+	protected static int _layer = 1 << LayerMask.NameToLayer("Metal");
+	
+	void Start() {
+		_rb = GetComponent<Rigidbody2D>();
+		_other	= new List<MagObj>();
+	}
+
+	
+	void Update () {
+		// update
+		_force = Vector2.zero;
+		// Cleared every frame so forces from the previous scan are never applied twice.
+		_other.Clear();
+		if(_type == MagMode.disabled) return;
+		var hits = Physics2D.CircleCastAll(transform.position, _range, Vector2.up, 0.0001f, _layer);
+		foreach (var i in hits)
+		{
+			var dirt = new Vector2(i.point.x, i.point.y) - (Vector2)transform.position;
+			// Cone test uses the magnet's local up axis, so only metal hit points within
+			// _coneAngle degrees of where the magnet faces count.
+			var angle = Vector3.Angle(transform.up, dirt);
+			if(angle < _coneAngle){
+				// Example: with _range 4 and a hit 2 away, scale is 2 and the force factor is 4; a
+				// hit point at the centre gives zero length and a non-finite scale.
+				var scale = _range / dirt.magnitude;
+				var forceVect = dirt.normalized * scale * scale ; // force grows with the inverse square of the distance, scaled by the range
+				// set up self forces
+				if((_type & MagMode.self) != 0)
+				{
+					_force += forceVect;
+				}
+				// set up other
+				if((_type & MagMode.other) != 0)
+				{
+					var o = i.collider.GetComponent<Rigidbody2D>();
+					if(o != null){
+						var newO = new MagObj();
+						newO.other = o;
+						// The metal body gets the opposite vector, so both parts pull toward each
+						// other.
+						newO.force = - forceVect;
+						_other.Add(newO);
+					}
+				}
+				
+			}			
+		}
+	}
+	
+	/// <summary>
+	/// Forces gathered in Update are applied here each physics step, so they may be applied zero or
+	/// several times per scan.
+	/// </summary>
+	void FixedUpdate()
+	{
+		// apply this frame forces
+		// add forces to self if we are aloud to
+		if((_type & MagMode.self) != 0 && _force != Vector2.zero)
+		{
+			_rb.AddForce(_force * _strength);
+		}
+			
+		if((_type & MagMode.other) != 0)
+		{
+			foreach (var o in _other){
+				if( o.other != null )o.other.AddForce(o.force * _strength);
+			}
+		}
+	}
+}
