@@ -1,15 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public interface ILinkLine
-{
-    GameObject ParticlePrefab { get; set; }
-    GameObject From { get; set; }
-    GameObject To { get; set; }
-    float SpawnInterval { get; set; }
-    float Speed { get; set; }
-}
-
 public abstract class LinkLine<TProvider, TValue> : MonoBehaviour, ILinkLine where TProvider : class, IProvide<TValue>
 {
     #region ILinkLine

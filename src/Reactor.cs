@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class Reactor<TValue, TProvider> : MonoBehaviour, IReactOn<TValue, TProvider>
+public abstract class Reactor<TValue, TProvider> : MonoBehaviour, IReactOn<TValue, TProvider>, IProvide<TValue>
     where TProvider : IProvide<TValue>
 {
     private ObservableProperty<TValue> property;

@@ -1,0 +1,81 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A switch that a test turns on and off, as a lever in a scene would.
+/// </summary>
+public class Lever : Trigger
+{
+    public void Set(bool value)
+    {
+        Value = value;
+    }
+}
+
+/// <summary>
+/// Plays the host's part for the tests: a fresh start, a scene of the example or one built the
+/// same way, and the mouse.
+/// </summary>
+static class Play
+{
+    public static void Load(string scene, int frames = 1)
+    {
+        Host.Reset();
+        foreach (var field in new[] { "isPlaying", "activeConveyorBelts", "conveyorBeltSoundIsPlaying" })
+        {
+            var f = (typeof(BGMObject).GetField(field, BindingFlags.Static | BindingFlags.NonPublic)
+                ?? typeof(ConveyorBelt).GetField(field, BindingFlags.Static | BindingFlags.NonPublic));
+            f.SetValue(null, f.FieldType == typeof(int) ? (object)0 : false);
+        }
+        Scenes.Register();
+        SceneManager.LoadScene(scene);
+        Host.Frames(frames);
+    }
+
+    public static void Build(Action builder)
+    {
+        Host.Scene("Test", builder);
+        Load("Test");
+    }
+
+    public static T Make<T>(string name, float x = 0, float y = 0) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.position = new Vector3(x, y, 0);
+        return go.AddComponent<T>();
+    }
+
+    public static GameObject Find(string name) { return Commands.Find(name); }
+
+    public static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
+
+    public static void Mouse(float x, float y) { Input.mousePosition = new Vector3(400 + 100 * x, 300 + 100 * y, 0); }
+
+    public static void Wait(float seconds) { Host.Frames((int)Math.Round(seconds / Time.deltaTime)); }
+
+    public static void Click(float x, float y)
+    {
+        Mouse(x, y);
+        Host.Press(KeyCode.Mouse0);
+        Host.Frame();
+        Host.Release(KeyCode.Mouse0);
+    }
+
+    /// <summary>
+    /// Hands a reactor a lever instead of its trigger, as the scene would with another provider.
+    /// </summary>
+    public static Lever Rewire(Triggerable reactor, bool value)
+    {
+        var lever = Make<Lever>("Lever");
+        lever.Set(value);
+        reactor.Trigger = new ITriggerContainer { Result = lever };
+        reactor.enabled = false;
+        reactor.enabled = true;
+        return lever;
+    }
+}
