@@ -41,9 +41,9 @@ public class Ballon : MonoBehaviour {
 		}
 		// set this up in the first frame so everything is loaded
 		if(_firstUpdate){
-			// The original gravity is recorded as 1 here, so OnDestroy always restores 1.
+			// The body's own gravity is recorded here, so OnDestroy restores it.
 			_firstUpdate = false;
-			_origGrav = 1;
+			_origGrav = _rb.gravityScale;
 			_rb.gravityScale = _gravityScale;
 		}
 	}

@@ -107,9 +107,8 @@ public abstract class LinkLine<TProvider, TValue> : MonoBehaviour, ILinkLine whe
                 particle.transform.position = From.transform.position + forwardOffset * newDirection;
             }
 
-            // Fills the line ahead of the furthest particle when it has grown; this compares a
-            // squared length with a plain spacing.
-            while (newOffset.sqrMagnitude > maxForwardOffset*maxForwardOffset + spaceBetweenSparks)
+            // Fills the line ahead of the furthest particle when it has grown.
+            while (newOffset.magnitude > maxForwardOffset + spaceBetweenSparks)
             {
                 maxForwardOffset += spaceBetweenSparks;
                 CreateParticle(newDirection, maxForwardOffset);
@@ -130,8 +129,9 @@ public abstract class LinkLine<TProvider, TValue> : MonoBehaviour, ILinkLine whe
         {
             CreateParticle(direction, i * spaceBetweenSparks);
         }
-        // A distance is subtracted from a time here, so the first spawn moment depends on both.
-        nextSpawnTime = Time.time + SpawnInterval - numberOfParticles * spaceBetweenSparks;
+        // The prewarmed particles reach from the start to the end, so the next one is due one
+        // interval later.
+        nextSpawnTime = Time.time + SpawnInterval;
     }
 
     private void CreateParticle(Vector3 direction, float offsetLength)
