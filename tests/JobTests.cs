@@ -610,7 +610,8 @@ public class JobTests
         Assert.Null(list[0].Object);
         Assert.Same(plain, view[0]);
         Assert.Equal(2, view.IndexOf(null));
-        Assert.True(view.Contains(lever));
+        bool contains = view.Contains(lever);
+        Assert.True(contains);
         var copy = new ITrigger[4];
         view.CopyTo(copy, 1);
         Assert.Equal(new ITrigger[] { null, plain, lever, null }, copy);

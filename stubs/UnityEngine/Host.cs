@@ -303,7 +303,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Host).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
                         continue;
                     object value = f.GetValue(from);
                     Object clone;
