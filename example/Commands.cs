@@ -85,7 +85,9 @@ public static class Commands
                 case "click": Click(w[1]); break;
                 case "type":
                     var field = Find(w[1]);
-                    if (field != null)
+                    if (field != null && field.GetComponent<InputField>() == null)
+                        Console.WriteLine("no input field named " + w[1]);
+                    else if (field != null)
                         field.GetComponent<InputField>().text = Rest(line, 2);
                     break;
                 case "send":
