@@ -15,11 +15,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
-        Space = 32,
         Mouse0 = 323,
-        Mouse1 = 324,
     }
 
     public static class Input
@@ -69,7 +66,6 @@ namespace UnityEngine
     public enum CursorMode
     {
         Auto,
-        ForceSoftware,
     }
 
     public static class Cursor
