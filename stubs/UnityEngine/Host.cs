@@ -165,8 +165,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Component> SceneComponents()
         {
-            return objects.Where(g => !g.destroyed && !g.isPrefab)
-                .SelectMany(g => g.components).Where(c => !c.destroyed).OrderBy(c => c.id).ToList();
+            return Objects.SelectMany(g => g.components).Where(c => !c.destroyed).OrderBy(c => c.id).ToList();
         }
 
         static List<Behaviour> Live()
