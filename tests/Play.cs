@@ -26,15 +26,20 @@ static class Play
     public static void Load(string scene, int frames = 1)
     {
         Host.Reset();
-        foreach (var field in new[] { "isPlaying", "activeConveyorBelts", "conveyorBeltSoundIsPlaying" })
-        {
-            var f = (typeof(BGMObject).GetField(field, BindingFlags.Static | BindingFlags.NonPublic)
-                ?? typeof(ConveyorBelt).GetField(field, BindingFlags.Static | BindingFlags.NonPublic));
-            f.SetValue(null, f.FieldType == typeof(int) ? (object)0 : false);
-        }
+        SetStatic(typeof(BGMObject), "isPlaying", false);
+        SetStatic(typeof(ConveyorBelt), "activeConveyorBelts", 0);
+        SetStatic(typeof(ConveyorBelt), "conveyorBeltSoundIsPlaying", false);
         Scenes.Register();
         SceneManager.LoadScene(scene);
         Host.Frames(frames);
+    }
+
+    /// <summary>
+    /// The scripts' static fields as a new start of the program has them.
+    /// </summary>
+    static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
     }
 
     public static void Build(Action builder)
