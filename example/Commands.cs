@@ -185,14 +185,35 @@ public static class Commands
         return found;
     }
 
+    /// <summary>
+    /// A pointer presses only a button that is shown. What its listeners throw is logged, as the
+    /// event system does, and the run goes on.
+    /// </summary>
     static void Click(string name)
     {
-        var button = Host.Objects.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null &&
+        var button = Host.Objects.Where(Shown).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null &&
             (b.name == name || b.GetComponentInChildren<Text>() != null && b.GetComponentInChildren<Text>().text == name));
         if (button == null)
+        {
             Console.WriteLine("no button named " + name);
-        else
+            return;
+        }
+        try
+        {
             button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.GetType().Name + ": " + e.Message + " (" + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + ")");
+        }
+    }
+
+    /// <summary>
+    /// Active, and under active parents only.
+    /// </summary>
+    static bool Shown(GameObject go)
+    {
+        return go.activeSelf && (go.transform.parent == null || Shown(go.transform.parent.gameObject));
     }
 
     static void List(GameObject go, string indent)

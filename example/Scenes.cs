@@ -150,8 +150,7 @@ public static class Scenes
         Escape("Menu");
         Labelled("Box", -2, "BOX\n2", true);
         Labelled("Crate", 2, "WALL\n9", false);
-        var trigger = Make("Switch");
-        trigger.AddComponent<ConstantTrigger>().value = true;
+        var trigger = Reader("Switch", -1, -3, -3.5f, -1);
 
         var stampCanvas = Canvas("Stamp Canvas", "Stamp Type", "Stamp Weight");
         var machine = Make("Stamping Machine", -2, -2);
@@ -199,14 +198,10 @@ public static class Scenes
         barrier.AddComponent<BoxCollider2D>();
         barrier.AddComponent<Ampel>().Trigger = TriggerOf(trigger);
 
-        var belt = Make("Belt", 2, -2);
-        belt.AddComponent<SurfaceEffector2D>();
-        belt.AddComponent<BoxCollider2D>();
-        belt.AddComponent<AudioSource>().loop = true;
-        belt.AddComponent<ConveyorBelt>().Trigger = TriggerOf(trigger);
-        var beltSprite = Make("Belt Sprite", 0, 0, belt.transform);
-        beltSprite.AddComponent<SpriteRenderer>();
-        beltSprite.AddComponent<SpriteAnimator>().frames = new[] { new Sprite { name = "Belt 1" }, new Sprite { name = "Belt 2" }, new Sprite { name = "Belt 3" } };
+        Belt("Belt", 2, trigger);
+        var power = Make("Belt Switch", 3, -3);
+        power.AddComponent<ConstantTrigger>().value = true;
+        Belt("Belt 2", 3, power);
 
         var hingeObject = Make("Hinge", 0, 0, Make("Flap", 0, 2).transform);
         hingeObject.AddComponent<BoxCollider2D>();
@@ -222,7 +217,7 @@ public static class Scenes
         magnet._range = 3;
         magnet._coneAngle = 45;
         var troll = Make("Troll Magnet", 3, 2).AddComponent<TrollMagnet>();
-        troll._type = TrollMagnet.MagMode.both;
+        troll._type = TrollMagnet.MagMode.self;
         troll._strength = 1;
         troll._range = 3;
         troll._coneAngle = 45;
@@ -232,6 +227,33 @@ public static class Scenes
         metal.layer = LayerMask.NameToLayer("Metal");
 
         Make("Linker").AddComponent<Linker>().ParticlePrefab = spark;
+    }
+
+    static void Belt(string name, float x, GameObject trigger)
+    {
+        var belt = Make(name, x, -2);
+        belt.AddComponent<SurfaceEffector2D>();
+        belt.AddComponent<BoxCollider2D>();
+        belt.AddComponent<AudioSource>().loop = true;
+        belt.AddComponent<ConveyorBelt>().Trigger = TriggerOf(trigger);
+        var beltSprite = Make("Belt Sprite", 0, 0, belt.transform);
+        beltSprite.AddComponent<SpriteRenderer>();
+        beltSprite.AddComponent<SpriteAnimator>().frames = new[] { new Sprite { name = "Belt 1" }, new Sprite { name = "Belt 2" }, new Sprite { name = "Belt 3" } };
+    }
+
+    /// <summary>
+    /// A card reader with a trigger collider, and its key card apart from it with a collider and
+    /// a body, so that the physics step reports their contact.
+    /// </summary>
+    static GameObject Reader(string name, float x, float y, float cardX, float cardY)
+    {
+        var card = Make("Key Card", cardX, cardY);
+        card.AddComponent<Collider>();
+        card.AddComponent<Rigidbody>();
+        var reader = Make(name, x, y);
+        reader.AddComponent<Collider>().isTrigger = true;
+        reader.AddComponent<CardReader>().KeyCard = card;
+        return reader;
     }
 
     static void Level2()
@@ -245,26 +267,22 @@ public static class Scenes
         ball.AddComponent<Rigidbody>().velocity = new Vector3(3, 0, 0);
         ball.AddComponent<Collider>();
         ball.AddComponent<ParticleSystem>();
-        ball.AddComponent<BrainBall>();
+        var brainBall = ball.AddComponent<BrainBall>();
         var socket = Make("Socket", -2, 0);
         socket.AddComponent<Collider>().isTrigger = true;
-        socket.AddComponent<BrainBallSocket>().Charge = new IChargeContainer();
+        socket.AddComponent<BrainBallSocket>().Charge = new IChargeContainer { Result = brainBall };
 
-        var card = Make("Key Card", 0, -2);
-        card.AddComponent<Collider>();
-        var reader = Make("Card Reader", 2, -2);
-        reader.AddComponent<Collider>().isTrigger = true;
-        reader.AddComponent<CardReader>().KeyCard = card;
-        var trigger = Make("Switch");
+        var reader = Reader("Card Reader", 2, -2, 0, -2);
+        var trigger = Make("Switch", -3, 2);
         trigger.AddComponent<ConstantTrigger>().value = true;
-        var both = Make("Both").AddComponent<AndOperation>();
+        var both = Make("Both", -1, -1).AddComponent<AndOperation>();
         both.Triggers = new List<ITriggerContainer> { TriggerOf(reader), TriggerOf(trigger) };
 
         var winCanvas = Make("Win Canvas");
         var loader = Make("Loader").AddComponent<LoadLevelHelper>();
         MakeButton("Back", winCanvas.transform).onClick.AddListener(() => loader.load("Menu"));
         winCanvas.SetActive(false);
-        var goal = Make("Goal").AddComponent<WinTrigger>();
+        var goal = Make("Goal", 3, 1).AddComponent<WinTrigger>();
         goal.Trigger = TriggerOf(both.gameObject);
         goal.winCanvas = winCanvas;
 

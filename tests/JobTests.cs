@@ -91,22 +91,26 @@ public class JobTests
         var box = Play.Find("Box");
         machine.type.text = "ball";
         machine.weight.text = "4";
-        Host.Frame();
+        Play.Touch(box, machine.gameObject);
         Assert.Equal("ball\n4", machine.label.text);
-        Host.Touch(box, machine.gameObject);
+        Assert.Equal("BOX\n2", BoxStamp.Label);
+        Assert.False(machine.GetComponent<Collider2D>().enabled);
+        Assert.Equal(0.3f, machine.GetComponent<SpriteRenderer>().color.r);
+        Play.KeyCard("Switch");
+        Host.Frame();
         Assert.Equal("BALL\n4", BoxStamp.Label);
 
         machine.type.text = "";
         Host.Frame();
         Assert.Equal("BOX\n1", machine.label.text);
-        Host.Part(box, machine.gameObject);
-        Host.Touch(box, machine.gameObject);
+        Play.Part(box, machine.gameObject);
+        Play.Touch(box, machine.gameObject);
         Assert.Equal("", BoxStamp.Label);
 
         machine.interactable = false;
         machine.type.text = "wall";
-        Host.Part(box, machine.gameObject);
-        Host.Touch(box, machine.gameObject);
+        Play.Part(box, machine.gameObject);
+        Play.Touch(box, machine.gameObject);
         Assert.Equal("BOX\n1", BoxStamp.Label);
         machine.interactable = true;
 
@@ -114,10 +118,6 @@ public class JobTests
         Assert.True(Play.Find("Stamp Canvas").activeSelf);
         Play.Get<Button>("Passt").onClick.Invoke();
         Assert.False(Play.Find("Stamp Canvas").activeSelf);
-
-        Play.Rewire(machine, true).Set(false);
-        Assert.False(machine.GetComponent<Collider2D>().enabled);
-        Assert.Equal(0.3f, machine.GetComponent<SpriteRenderer>().color.r);
     }
 
     [Fact]
@@ -252,20 +252,23 @@ public class JobTests
         Play.Load("Level 1");
         var barrier = Play.Get<Ampel>("Barrier");
         var box = Play.Find("Box");
+        Play.Touch(box, barrier.gameObject);
+        Assert.Equal(0, BoxBody.drag);
+        Assert.All(barrier.GetComponents<Collider2D>(), c => Assert.False(c.enabled));
+        Assert.Equal("Green", barrier.GetComponent<SpriteRenderer>().sprite.name);
+        Play.KeyCard("Switch");
+        Host.Frame();
+        Assert.Equal(10, BoxBody.drag);
         Assert.All(barrier.GetComponents<Collider2D>(), c => Assert.True(c.enabled));
         Assert.Equal("Red", barrier.GetComponent<SpriteRenderer>().sprite.name);
-        Host.Touch(box, barrier.gameObject);
-        Assert.Equal(10, BoxBody.drag);
-        Host.Part(box, barrier.gameObject);
+        Play.Part(box, barrier.gameObject);
         Assert.Equal(0, BoxBody.drag);
 
         var lever = Play.Rewire(barrier, true);
         BoxBody.drag = 1;
-        Host.Touch(box, barrier.gameObject);
+        Play.Touch(box, barrier.gameObject);
         lever.Set(false);
         Assert.Equal(1, BoxBody.drag);
-        Assert.All(barrier.GetComponents<Collider2D>(), c => Assert.False(c.enabled));
-        Assert.Equal("Green", barrier.GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
@@ -274,9 +277,14 @@ public class JobTests
         Play.Load("Level 1");
         var belt = Play.Get<ConveyorBelt>("Belt");
         var animator = belt.GetComponentInChildren<SpriteAnimator>();
+        var sounds = new[] { belt.GetComponent<AudioSource>(), Play.Get<AudioSource>("Belt 2") };
+        Assert.False(belt.GetComponent<SurfaceEffector2D>().enabled);
+        Assert.False(animator.enabled);
+        Assert.Same(sounds[1], Assert.Single(sounds, a => a.isPlaying));
+        Play.KeyCard("Switch");
         Assert.True(belt.GetComponent<SurfaceEffector2D>().enabled);
         Assert.True(animator.enabled);
-        Assert.True(belt.GetComponent<AudioSource>().isPlaying);
+        Assert.Single(sounds, a => a.isPlaying);
         var sprite = animator.GetComponent<SpriteRenderer>().sprite;
         Play.Wait(0.1f);
         Assert.NotSame(sprite, animator.GetComponent<SpriteRenderer>().sprite);
@@ -284,7 +292,8 @@ public class JobTests
         Play.Rewire(belt, true).Set(false);
         Assert.False(belt.GetComponent<SurfaceEffector2D>().enabled);
         Assert.False(animator.enabled);
-        Assert.False(belt.GetComponent<AudioSource>().isPlaying);
+        Host.Frame();
+        Assert.Same(sounds[1], Assert.Single(sounds, a => a.isPlaying));
     }
 
     [Fact]
@@ -294,7 +303,12 @@ public class JobTests
         var box = Play.Find("Box");
         var hinge = Play.Get<Hinge>("Hinge");
         var flap = Play.Find("Flap").transform;
-        Host.Touch(box, hinge.gameObject);
+        Play.Touch(box, hinge.gameObject);
+        Play.Wait(0.6f);
+        Assert.Equal(0, flap.eulerAngles.z, 2);
+        Play.KeyCard("Switch");
+        Play.Part(box, hinge.gameObject);
+        Play.Touch(box, hinge.gameObject);
         Play.Wait(0.2f);
         Assert.InRange(flap.eulerAngles.z, 270, 300);
         Assert.True(BoxBody.isKinematic);
@@ -305,26 +319,19 @@ public class JobTests
         Assert.False(BoxBody.isKinematic);
         Assert.Null(box.transform.parent);
 
-        Host.Part(box, hinge.gameObject);
-        Host.Touch(box, hinge.gameObject);
+        Play.Part(box, hinge.gameObject);
+        Play.Touch(box, hinge.gameObject);
         Play.Wait(0.2f);
         Assert.Equal(180, flap.eulerAngles.z, 2);
 
         Play.Wait(0.3f);
-        Host.Part(box, hinge.gameObject);
-        Host.Touch(box, hinge.gameObject);
+        Play.Part(box, hinge.gameObject);
+        Play.Touch(box, hinge.gameObject);
         Play.Wait(0.2f);
         Assert.InRange(flap.eulerAngles.z, 240, 270);
         Play.Wait(0.4f);
         Assert.Equal(0, flap.eulerAngles.z, 2);
         Assert.Equal(new Vector3(-2, 0, 0), box.transform.position);
-
-        Play.Wait(0.5f);
-        Play.Rewire(hinge, false);
-        Host.Part(box, hinge.gameObject);
-        Host.Touch(box, hinge.gameObject);
-        Play.Wait(0.6f);
-        Assert.Equal(0, flap.eulerAngles.z, 2);
     }
 
     [Fact]
@@ -332,7 +339,7 @@ public class JobTests
     {
         Play.Load("Level 2");
         var effector = Play.Get<PointEffector2D>("Mine");
-        Host.Touch(Play.Find("Key Card"), Play.Find("Card Reader"));
+        Play.KeyCard("Card Reader");
         Assert.Equal(50, effector.forceMagnitude);
         Host.Frames(4);
         Assert.Equal(50, effector.forceMagnitude);
@@ -346,13 +353,12 @@ public class JobTests
         Play.Load("Level 2");
         var reader = Play.Get<CardReader>("Card Reader");
         var both = Play.Get<AndOperation>("Both");
-        Host.Touch(Play.Find("Subject"), reader.gameObject);
+        Play.Touch(Play.Find("Brain Ball"), reader.gameObject);
         Assert.False(reader.Value);
-        Host.Touch(Play.Find("Key Card"), reader.gameObject);
+        Play.KeyCard("Card Reader");
         Assert.True(reader.Value);
         Assert.True(both.Value);
-        Host.Part(Play.Find("Key Card"), reader.gameObject);
-        Host.Frame();
+        Play.Part(Play.Find("Key Card"), reader.gameObject);
         Assert.True(reader.Value);
     }
 
@@ -361,7 +367,7 @@ public class JobTests
     {
         Play.Load("Level 2");
         Assert.False(Play.Find("Win Canvas").activeSelf);
-        Host.Touch(Play.Find("Key Card"), Play.Find("Card Reader"));
+        Play.KeyCard("Card Reader");
         Assert.True(Play.Find("Win Canvas").activeSelf);
         Play.Get<Button>("Back").onClick.Invoke();
         Assert.NotNull(Play.Find("Levels"));
@@ -397,7 +403,7 @@ public class JobTests
         var line = Play.Find("LinkLine Card Reader-Mine").transform;
         Assert.Equal(2, line.childCount);
         Assert.Contains("RGBA(1, 0, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
-        Host.Touch(Play.Find("Key Card"), Play.Find("Card Reader"));
+        Play.KeyCard("Card Reader");
         Assert.Contains("RGBA(0, 1, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
         Assert.NotNull(Play.Find("LinkLine Switch-Both"));
 
@@ -433,25 +439,11 @@ public class JobTests
     [Fact]
     public void Job14_ChargeLinkLine_RedToGreenByCharge()
     {
-        Play.Load("Level 2", 0);
-        var spark = Play.Get<Linker>("Linker").ParticlePrefab;
-        BrainBall ball = null;
-        Play.Build(() =>
-        {
-            Play.Make<Collider>("Subject", 1, 5).gameObject.AddComponent<Subject>();
-            var go = new GameObject("Ball");
-            go.AddComponent<Rigidbody>().velocity = new Vector3(5, 0, 0);
-            go.AddComponent<Collider>();
-            go.AddComponent<ParticleSystem>();
-            ball = go.AddComponent<BrainBall>();
-            Play.Make<BrainBallSocket>("Socket", 4, 0).Charge = new IChargeContainer { Result = ball };
-            Play.Make<Linker>("Linker").ParticlePrefab = spark;
-        });
-        Host.Frames(2);
-        var line = Play.Find("LinkLine Ball-Socket").transform;
+        Play.Load("Level 2", 2);
+        var line = Play.Find("LinkLine Brain Ball-Socket").transform;
         Assert.Contains("RGBA(1, 0, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
-        Host.Touch(ball.gameObject, Play.Find("Subject"));
-        Assert.Contains("RGBA(0.8, 0.2, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
+        Play.Touch(Play.Find("Brain Ball"), Play.Find("Subject"));
+        Assert.Contains("RGBA(0.88, 0.12, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
     }
 
     [Fact]
@@ -462,16 +454,16 @@ public class JobTests
         var subject = Play.Get<Subject>("Subject");
         var socket = Play.Get<BrainBallSocket>("Socket");
         var body = ball.GetComponent<Rigidbody>();
-        Host.Touch(ball.gameObject, subject.gameObject);
+        Play.Touch(ball.gameObject, subject.gameObject);
         Assert.Equal(0.6f, subject.Value, 4);
         Assert.Equal(0.12f, ball.Value, 4);
         Assert.Equal(12, ball.GetComponent<ParticleSystem>().emissionRate, 3);
-        Host.Part(ball.gameObject, subject.gameObject);
-        Host.Touch(ball.gameObject, subject.gameObject);
+        Play.Part(ball.gameObject, subject.gameObject);
+        Play.Touch(ball.gameObject, subject.gameObject);
         Assert.Equal(1, subject.Value);
         Assert.Equal(0.2f, ball.Value, 4);
 
-        Host.Touch(ball.gameObject, socket.gameObject);
+        Play.Touch(ball.gameObject, socket.gameObject);
         Assert.False(body.useGravity);
         Assert.Equal(1.5f, body.drag);
         Host.Frame();
@@ -485,7 +477,7 @@ public class JobTests
         Host.Frame();
         Assert.Null(socket.Provider);
         Assert.Equal(0, socket.Value);
-        Host.Part(ball.gameObject, socket.gameObject);
+        Play.Part(ball.gameObject, socket.gameObject);
         Assert.True(body.useGravity);
         Assert.Equal(0, body.drag);
     }
@@ -524,7 +516,7 @@ public class JobTests
         Play.Find("Metal").transform.position = new Vector3(3, 3, 0);
         Host.Frames(2);
         Assert.Equal(0.72f, Play.Get<Rigidbody2D>("Troll Magnet").velocity.y, 3);
-        Assert.Equal(-0.72f, Play.Get<Rigidbody2D>("Metal").velocity.y, 3);
+        Assert.Equal(0, Play.Get<Rigidbody2D>("Metal").velocity.y, 3);
     }
 
     [Fact]
@@ -598,7 +590,7 @@ public class JobTests
     public void Job22_InterfaceContainers_HoldInterfacesAndActAsAList()
     {
         Play.Load("Level 1");
-        Assert.Same(Play.Get<ConstantTrigger>("Switch"), Play.Get<Ampel>("Barrier").Trigger.Result);
+        Assert.Same(Play.Get<CardReader>("Switch"), Play.Get<Ampel>("Barrier").Trigger.Result);
         var lever = Play.Make<Lever>("Lever");
         var plain = new Plain();
         var list = new System.Collections.Generic.List<ITriggerContainer>();
@@ -643,7 +635,7 @@ public class JobTests
         Console.SetOut(output);
         try
         {
-            Commands.Run(new StringReader("click \"Level 1\"\ntouch Box \"Stamping Machine\"\nframes 1\nshow Box\nfly away\nshow Nobody"), false);
+            Commands.Run(new StringReader("click \"Level 1\"\nclick Apply\ntouch \"Key Card\" Switch\ntouch Box \"Stamping Machine\"\nframes 2\nshow Box\nfly away\nshow Nobody"), false);
         }
         finally
         {
@@ -652,6 +644,7 @@ public class JobTests
         var text = output.ToString();
         Assert.Contains("Rigidbody2D mass=1 ", text);
         Assert.Contains("label=\"BOX\\n1\"", text);
+        Assert.Contains("no button named Apply", text);
         Assert.Contains("unknown command: fly", text);
         Assert.Contains("no object named Nobody", text);
     }

@@ -63,6 +63,26 @@ static class Play
 
     public static void Wait(float seconds) { Host.Frames((int)Math.Round(seconds / Time.deltaTime)); }
 
+    /// <summary>
+    /// Two objects start or stop touching; the next frame's physics step tells them.
+    /// </summary>
+    public static void Touch(GameObject a, GameObject b)
+    {
+        Host.Touch(a, b);
+        Host.Frame();
+    }
+
+    public static void Part(GameObject a, GameObject b)
+    {
+        Host.Part(a, b);
+        Host.Frame();
+    }
+
+    /// <summary>
+    /// The key card enters its reader.
+    /// </summary>
+    public static void KeyCard(string reader) { Touch(Find("Key Card"), Find(reader)); }
+
     public static void Click(float x, float y)
     {
         Mouse(x, y);

@@ -19,7 +19,7 @@ namespace UnityEngine
         static bool inFrame;
         static string sceneToLoad;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly List<GameObject[]> touching = new List<GameObject[]>();
+        static readonly List<Pair> touching = new List<Pair>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
         /// <summary>
@@ -61,18 +61,21 @@ namespace UnityEngine
             Input.held.Remove(key);
         }
 
+        /// <summary>
+        /// Declares that two objects touch; the physics step reports the contact while it lasts.
+        /// </summary>
         public static void Touch(GameObject a, GameObject b)
         {
-            if (touching.Any(p => p.Contains(a) && p.Contains(b)))
-                return;
-            touching.Add(new[] { a, b });
-            Contact(a, b, "Enter");
+            Pair pair = touching.FirstOrDefault(p => p.Is(a, b));
+            if (pair == null)
+                touching.Add(pair = new Pair { a = a, b = b });
+            pair.parted = false;
         }
 
         public static void Part(GameObject a, GameObject b)
         {
-            if (touching.RemoveAll(p => p.Contains(a) && p.Contains(b)) > 0)
-                Contact(a, b, "Exit");
+            foreach (Pair pair in touching.Where(p => p.Is(a, b)))
+                pair.parted = true;
         }
 
         public static void Frames(int count)
@@ -83,6 +86,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            DestroyPending();
             inFrame = true;
             frame++;
             List<Behaviour> fresh;
@@ -98,8 +102,7 @@ namespace UnityEngine
                 }
             }
             Each("FixedUpdate");
-            foreach (GameObject[] pair in touching.ToList())
-                Contact(pair[0], pair[1], "Stay");
+            PhysicsStep();
             Each("Update");
             foreach (Coroutine c in coroutines.ToList())
                 if (c.due && c.owner.isActiveAndEnabled)
@@ -243,7 +246,6 @@ namespace UnityEngine
                 g.destroyed = true;
                 objects.Remove(g);
             }
-            touching.RemoveAll(p => all.Contains(p[0]) || all.Contains(p[1]));
             go.transform.parent = null;
         }
 
@@ -316,36 +318,86 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The contact messages between two objects, by their enabled colliders: trigger messages
-        /// when either collider is a trigger, collision messages otherwise.
+        /// Two objects that the host says touch, and the colliders by which they are in contact
+        /// since the last physics step, or null.
         /// </summary>
-        static void Contact(GameObject a, GameObject b, string phase)
+        sealed class Pair
         {
-            Collider2D a2 = ContactCollider<Collider2D>(a, c => c.isTrigger);
-            Collider2D b2 = ContactCollider<Collider2D>(b, c => c.isTrigger);
-            if (a2 != null && b2 != null)
-            {
-                bool trigger = a2.isTrigger || b2.isTrigger;
-                Message(a, trigger ? "OnTrigger" + phase + "2D" : "OnCollision" + phase + "2D", trigger ? (object)b2 : new Collision2D(b2));
-                Message(b, trigger ? "OnTrigger" + phase + "2D" : "OnCollision" + phase + "2D", trigger ? (object)a2 : new Collision2D(a2));
-                return;
-            }
-            Collider a3 = ContactCollider<Collider>(a, c => c.isTrigger);
-            Collider b3 = ContactCollider<Collider>(b, c => c.isTrigger);
-            if (a3 != null && b3 != null)
-            {
-                bool trigger = a3.isTrigger || b3.isTrigger;
-                Message(a, trigger ? "OnTrigger" + phase : "OnCollision" + phase, trigger ? (object)b3 : new Collision(b3));
-                Message(b, trigger ? "OnTrigger" + phase : "OnCollision" + phase, trigger ? (object)a3 : new Collision(a3));
-            }
+            internal GameObject a, b;
+            internal bool parted;
+            internal Behaviour[] colliders;
+
+            internal bool Is(GameObject x, GameObject y) { return a == x && b == y || a == y && b == x; }
         }
 
-        static T ContactCollider<T>(GameObject go, Func<T, bool> isTrigger) where T : Behaviour
+        /// <summary>
+        /// The contact messages of the declared pairs: Enter when a pair comes into contact (or
+        /// touches by other colliders), Stay while it lasts, Exit with the colliders it had when it
+        /// ends. A parted pair, or one of a destroyed object, is dropped once out of contact.
+        /// </summary>
+        static void PhysicsStep()
         {
-            if (go == null || !go.activeInHierarchy)
+            foreach (Pair pair in touching.ToList())
+            {
+                Behaviour[] before = pair.colliders;
+                Behaviour[] now = pair.parted ? null : Colliders(pair.a, pair.b);
+                bool same = before != null && now != null && ReferenceEquals(before[0], now[0]) && ReferenceEquals(before[1], now[1]);
+                pair.colliders = now;
+                if (before != null && !same)
+                    Contact(pair, before, "Exit");
+                if (now != null)
+                    Contact(pair, now, same ? "Stay" : "Enter");
+            }
+            touching.RemoveAll(p => p.colliders == null && (p.parted || p.a.destroyed || p.b.destroyed));
+        }
+
+        /// <summary>
+        /// The colliders by which two objects are in contact: both active, each with an enabled
+        /// collider (2D before 3D, a trigger before a solid one), and one of them with a body.
+        /// </summary>
+        static Behaviour[] Colliders(GameObject a, GameObject b)
+        {
+            return Colliders<Collider2D, Rigidbody2D>(a, b) ?? Colliders<Collider, Rigidbody>(a, b);
+        }
+
+        static Behaviour[] Colliders<T, TBody>(GameObject a, GameObject b) where T : Behaviour where TBody : Component
+        {
+            T ca = ContactCollider<T>(a);
+            T cb = ContactCollider<T>(b);
+            if (ca == null || cb == null || ca.GetComponentInParent<TBody>() == null && cb.GetComponentInParent<TBody>() == null)
+                return null;
+            return new Behaviour[] { ca, cb };
+        }
+
+        static T ContactCollider<T>(GameObject go) where T : Behaviour
+        {
+            if (!go.activeInHierarchy)
                 return null;
             List<T> colliders = go.GetComponents<T>().Where(c => c.enabled).ToList();
-            return colliders.FirstOrDefault(isTrigger) ?? colliders.FirstOrDefault();
+            return colliders.FirstOrDefault(IsTrigger) ?? colliders.FirstOrDefault();
+        }
+
+        static bool IsTrigger(Behaviour c)
+        {
+            return c is Collider2D ? ((Collider2D)c).isTrigger : ((Collider)c).isTrigger;
+        }
+
+        /// <summary>
+        /// Trigger messages when either collider is a trigger, collision messages otherwise; each
+        /// object is told of the other's collider.
+        /// </summary>
+        static void Contact(Pair pair, Behaviour[] colliders, string phase)
+        {
+            bool flat = colliders[0] is Collider2D;
+            bool trigger = IsTrigger(colliders[0]) || IsTrigger(colliders[1]);
+            string message = (trigger ? "OnTrigger" : "OnCollision") + phase + (flat ? "2D" : "");
+            Message(pair.a, message, trigger ? colliders[1] : Collision(colliders[1]));
+            Message(pair.b, message, trigger ? colliders[0] : Collision(colliders[0]));
+        }
+
+        static object Collision(Behaviour other)
+        {
+            return other is Collider2D ? (object)new Collision2D((Collider2D)other) : new Collision((Collider)other);
         }
 
         static void Message(GameObject go, string message, object arg)
