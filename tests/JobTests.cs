@@ -63,6 +63,8 @@ public class JobTests
         Play.Load("Level 1");
         BoxBody.gravityScale = 2;
         BoxBody.rotation = 90;
+        BoxStamp.Label = "0G\n1";
+        Host.Frame();
         BoxStamp.Label = "UFO\n1";
         Host.Frames(2);
         Assert.Equal(-0.2f, BoxBody.gravityScale);
