@@ -98,6 +98,8 @@ public class JobTests
         Assert.Equal("BOX\n2", BoxStamp.Label);
         Assert.False(machine.GetComponent<Collider2D>().enabled);
         Assert.Equal(0.3f, machine.GetComponent<SpriteRenderer>().color.r);
+        Play.Click(-2, -2);
+        Assert.False(Play.Find("Stamp Canvas").activeSelf);
         Play.KeyCard("Switch");
         Host.Frame();
         Assert.Equal("BALL\n4", BoxStamp.Label);

@@ -45,7 +45,7 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
 
-        public bool OverlapPoint(Vector2 point) { return (Closest(point) - point).sqrMagnitude < 1e-10f; }
+        public bool OverlapPoint(Vector2 point) { return isActiveAndEnabled && (Closest(point) - point).sqrMagnitude < 1e-10f; }
 
         /// <summary>
         /// The point of the shape nearest to p: p itself when the shape holds it.
