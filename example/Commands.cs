@@ -191,7 +191,7 @@ public static class Commands
     /// </summary>
     static void Click(string name)
     {
-        var button = Host.Objects.Where(Shown).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null &&
+        var button = Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null &&
             (b.name == name || b.GetComponentInChildren<Text>() != null && b.GetComponentInChildren<Text>().text == name));
         if (button == null)
         {
@@ -206,14 +206,6 @@ public static class Commands
         {
             Debug.LogError(e.GetType().Name + ": " + e.Message + " (" + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + ")");
         }
-    }
-
-    /// <summary>
-    /// Active, and under active parents only.
-    /// </summary>
-    static bool Shown(GameObject go)
-    {
-        return go.activeSelf && (go.transform.parent == null || Shown(go.transform.parent.gameObject));
     }
 
     static void List(GameObject go, string indent)

@@ -371,9 +371,7 @@ namespace UnityEngine
 
         static T ContactCollider<T>(GameObject go) where T : Behaviour
         {
-            if (!go.activeInHierarchy)
-                return null;
-            List<T> colliders = go.GetComponents<T>().Where(c => c.enabled).ToList();
+            List<T> colliders = go.GetComponents<T>().Where(c => c.isActiveAndEnabled).ToList();
             return colliders.FirstOrDefault(IsTrigger) ?? colliders.FirstOrDefault();
         }
 

@@ -85,7 +85,7 @@ namespace UnityEngine
 
         internal GameObject root { get { return transform.parent == null ? this : transform.parent.gameObject.root; } }
         internal bool isPrefab { get { return root.prefab; } }
-        internal bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         internal IEnumerable<GameObject> SelfAndDescendants()
         {
