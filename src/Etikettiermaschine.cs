@@ -59,10 +59,15 @@ public class Etikettiermaschine : MonoBehaviour
                         // the second.
                         string[] strings = stamp.Label.Split('\n');
                         type.text = strings[0];
-                        // With no second line the weight field keeps its previous text.
+                        // With no second line the weight field is emptied, so Apply keeps the
+                        // stamp's mass instead of writing an earlier stamp's weight.
                         if (strings.Length > 1)
                         {
                             weight.text = strings[1];
+                        }
+                        else
+                        {
+                            weight.text = string.Empty;
                         }
                         stempelCanvas.SetActive(true);
                         activeStamp = stamp;

@@ -12,8 +12,8 @@ public class KillIfOffscreen : MonoBehaviour
 	void Update ()
     {
         y = transform.position.y;
-        // Leaving the band from -10 to 10 in y starts the fade.
-        if(y > 10 || y < -10)
+        // Leaving the band from -10 to 10 in y starts the fade, once: fadeout is set when it starts.
+        if((y > 10 || y < -10) && fadeout == 0)
         {
             StartCoroutine(DestroyCoroutine());
         }

@@ -77,6 +77,13 @@ public abstract class LinkLine<TProvider, TValue> : MonoBehaviour, ILinkLine whe
         Prewarm();
     }
 
+    public void OnDestroy()
+    {
+        // Lets go of the source's provider, so a line destroyed before its source hears no more
+        // changes.
+        From = null;
+    }
+
     private void InitDirection()
     {
         offset = To.transform.position - From.transform.position;

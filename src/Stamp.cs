@@ -302,7 +302,8 @@ public class Stamp : MonoBehaviour
 		Vector3 axis;
 		transform.rotation.ToAngleAxis(out angle, out axis);
 
-		string realMass = mass;
+		// A label that never had a second line has no mass text yet.
+		string realMass = mass ?? string.Empty;
 
 		// Upside down the digits are read in reverse and 6 and 9 swap, so "16" becomes "91".
 		if (angle < 270 && angle > 90)
@@ -322,8 +323,10 @@ public class Stamp : MonoBehaviour
 			realMass = realMass.Replace('-', '9');
 		}
 
-		// int.Parse throws if the mass text is empty or not a whole number.
-		GetComponentInParent<Rigidbody2D>().mass = int.Parse(realMass);
+		// A mass text that is empty or not a whole number leaves the body's mass as it is.
+		int parsedMass;
+		if (int.TryParse(realMass, out parsedMass))
+			GetComponentInParent<Rigidbody2D>().mass = parsedMass;
 	}
 
 	public void FixedUpdate()

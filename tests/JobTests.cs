@@ -407,7 +407,8 @@ public class JobTests
         var line = Play.Find("LinkLine Card Reader-Mine").transform;
         Assert.Equal(2, line.childCount);
         Assert.Contains("RGBA(1, 0, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
-        Play.KeyCard("Card Reader");
+        UnityEngine.Object.Destroy(Play.Find("LinkLine Card Reader-Both"));
+        Assert.DoesNotContain("Error", Play.Log(() => Play.KeyCard("Card Reader")));
         Assert.Contains("RGBA(0, 1, 0, 1)", line.GetChild(0).GetComponent<Renderer>().material.ToString());
         Assert.NotNull(Play.Find("LinkLine Switch-Both"));
 
@@ -533,7 +534,7 @@ public class JobTests
         box.transform.position = new Vector3(-2, -11, 0);
         crate.transform.position = new Vector3(2, 11, 0);
         Play.Wait(2.5f);
-        Assert.InRange(box.GetComponent<AudioSource>().volume, 0.3f, 0.7f);
+        Assert.InRange(box.GetComponent<AudioSource>().volume, 0.45f, 0.55f);
         Play.Wait(2.7f);
         Assert.True(box == null);
         Play.Wait(3);
@@ -634,18 +635,7 @@ public class JobTests
     public void Example_CommandsPlayAScene()
     {
         Play.Load("Menu");
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Commands.Run(new StringReader("click \"Level 1\"\nclick Apply\ntouch \"Key Card\" Switch\ntouch Box \"Stamping Machine\"\nframes 2\nshow Box\nfly away\nshow Nobody"), false);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        var text = output.ToString();
+        var text = Play.Log(() => Commands.Run(new StringReader("click \"Level 1\"\nclick Apply\ntouch \"Key Card\" Switch\ntouch Box \"Stamping Machine\"\nframes 2\nshow Box\nfly away\nshow Nobody"), false));
         Assert.Contains("Rigidbody2D mass=1 ", text);
         Assert.Contains("label=\"BOX\\n1\"", text);
         Assert.Contains("no button named Apply", text);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,6 +54,25 @@ static class Play
         var go = new GameObject(name);
         go.transform.position = new Vector3(x, y, 0);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// What the scripts and the stand-in write while the action runs.
+    /// </summary>
+    public static string Log(Action action)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     public static GameObject Find(string name) { return Commands.Find(name); }

@@ -36,6 +36,29 @@ public class RuleTests
     }
 
     [Fact]
+    public void Stamp_AMassThatIsMissingOrNotAWholeNumberKeepsTheBodysMass()
+    {
+        Stamp stamp = null;
+        var log = Play.Log(() =>
+        {
+            Play.Build(() =>
+            {
+                var body = Play.Make<Rigidbody2D>("Ball");
+                var label = new GameObject("Label");
+                label.transform.parent = body.transform;
+                body.rotation = 180;
+                label.AddComponent<TextMesh>();
+                stamp = label.AddComponent<Stamp>();
+                stamp.TextLabel = "BALL";
+            });
+            stamp.Label = "BOX\n1.5";
+            Host.Frame();
+        });
+        Assert.DoesNotContain("Error", log);
+        Assert.Equal(1, Play.Get<Rigidbody2D>("Ball").mass);
+    }
+
+    [Fact]
     public void Stamp_UpsideDownMassIsReadReversedWithSixAndNineSwapped()
     {
         Play.Load("Level 1");
@@ -48,7 +71,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void LabellingMachine_ALabelWithoutMassLineKeepsTheWeightField()
+    public void LabellingMachine_ALabelWithoutMassLineEmptiesTheWeightField()
     {
         Play.Load("Level 1");
         Play.Click(-2, 0);
@@ -56,7 +79,7 @@ public class RuleTests
         Play.Click(-2, 0);
         var machine = Play.Get<Etikettiermaschine>("Labelling Machine");
         Assert.Equal("BALL", machine.type.text);
-        Assert.Equal("2", machine.weight.text);
+        Assert.Equal("", machine.weight.text);
     }
 
     [Fact]
