@@ -46,7 +46,7 @@ public class Etikett : MonoBehaviour {
     {
         // Previous blocked state, so the error sound plays once on moving onto a locked stamp
         // rather than every frame.
-        var l = isBlocked;
+        var wasBlocked = isBlocked;
         canWiggle = false;
         isBlocked = false;
         // The label follows the mouse in screen space, while the raycast needs the world point.
@@ -61,7 +61,7 @@ public class Etikett : MonoBehaviour {
                 // Editable stamps make the label wiggle; locked ones block it and show the red X.
                 canWiggle = stamp.editableByUser;
                 isBlocked = !stamp.editableByUser;
-                if (isBlocked && !l)
+                if (isBlocked && !wasBlocked)
                 {
                     SingleRedX.instance.GetComponent<AudioSource>().Play();
                 }
@@ -119,10 +119,10 @@ public class Etikett : MonoBehaviour {
         CursorManager.setCursorModifier(CursorManager.CursorModifier.grabbed, CursorManager.CursorModifier.normal);
     }
 
-    public void PointAtMeBro(bool bla)
+    public void PointAtMeBro(bool pointedAt)
     {
         // Hovering sets the grabbable bit and leaving clears it.
-        if (bla)
+        if (pointedAt)
         {
             CursorManager.setCursorModifier(CursorManager.CursorModifier.grabbable, CursorManager.CursorModifier.grabbable);
         }

@@ -18,10 +18,10 @@ public class Grabber : MonoBehaviour {
     private float _origAngDrag;
     private float _origDrag;
 
-    private bool _grababblePtr;
+    private bool _grabbablePtr;
     // Use this for initialization
     void Start() {
-        _grababblePtr = false;
+        _grabbablePtr = false;
 
         _dragPoint = new GameObject("DragPoint");
         _sj = _dragPoint.AddComponent<SpringJoint2D>();
@@ -101,9 +101,9 @@ public class Grabber : MonoBehaviour {
                 }
             }
             // While nothing is held, the cursor is touched only when the hover state changes.
-            if (_grababblePtr != g)
+            if (_grabbablePtr != g)
                 CursorManager.setCursorModifier(CursorManager.CursorModifier.grabbable, g ? CursorManager.CursorModifier.grabbable : CursorManager.CursorModifier.normal);
-            _grababblePtr = g;
+            _grabbablePtr = g;
         }
     }
 }

@@ -52,17 +52,17 @@ public class Magnet : MonoBehaviour {
 		_other.Clear();
 		if(_type == MagMode.disabled) return;
 		var hits = Physics2D.CircleCastAll(transform.position, _range, Vector2.up, 0.0001f, _layer);
-		foreach (var i in hits)
+		foreach (var hit in hits)
 		{
-			var dirt = new Vector2(i.point.x, i.point.y) - (Vector2)transform.position;
+			var offset = new Vector2(hit.point.x, hit.point.y) - (Vector2)transform.position;
 			// Cone test uses the magnet's local up axis, so only metal hit points within
 			// _coneAngle degrees of where the magnet faces count.
-			var angle = Vector3.Angle(transform.up, dirt);
+			var angle = Vector3.Angle(transform.up, offset);
 			if(angle < _coneAngle){
 				// Example: with _range 4 and a hit 2 away, scale is 2 and the force factor is 4; a
 				// hit point at the centre gives zero length and a non-finite scale.
-				var scale = _range / dirt.magnitude;
-				var forceVect = dirt.normalized * scale * scale ; // force grows with the inverse square of the distance, scaled by the range
+				var scale = _range / offset.magnitude;
+				var forceVect = offset.normalized * scale * scale ; // force grows with the inverse square of the distance, scaled by the range
 				// set up self forces
 				if((_type & MagMode.self) != 0)
 				{
@@ -71,7 +71,7 @@ public class Magnet : MonoBehaviour {
 				// set up other
 				if((_type & MagMode.other) != 0)
 				{
-					var o = i.collider.GetComponent<Rigidbody2D>();
+					var o = hit.collider.GetComponent<Rigidbody2D>();
 					if(o != null){
 						var newO = new MagObj();
 						newO.other = o;

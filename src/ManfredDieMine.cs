@@ -3,13 +3,13 @@ using System.Collections;
 
 public class ManfredDieMine : Triggerable
 {
-    private PointEffector2D jointErectorQT;
+    private PointEffector2D pointEffector;
     public float explosionForce;
 
     // Use this for initialization
     void Start()
     {
-        jointErectorQT = GetComponent<PointEffector2D>();
+        pointEffector = GetComponent<PointEffector2D>();
     }
 
     /// <summary>
@@ -26,8 +26,8 @@ public class ManfredDieMine : Triggerable
     private IEnumerator Explosion()
     {
         // The effector pushes only for about a tenth of a second, then is switched off again.
-        jointErectorQT.forceMagnitude = explosionForce;
+        pointEffector.forceMagnitude = explosionForce;
         yield return new WaitForSeconds(0.1f);  
-        jointErectorQT.forceMagnitude = 0;
+        pointEffector.forceMagnitude = 0;
     }
 }

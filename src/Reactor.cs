@@ -13,7 +13,7 @@ public abstract class Reactor<TValue, TProvider> : MonoBehaviour, IReactOn<TValu
         property = createProperty();
     }
 
-    #region IProvider<T>
+    #region IProvide<TValue>
 
     ObservableProperty<TValue> IProvide<TValue>.Property
     {
@@ -34,7 +34,7 @@ public abstract class Reactor<TValue, TProvider> : MonoBehaviour, IReactOn<TValu
 
     #endregion
 
-    #region IReactor<T>
+    #region IReactOn<TValue, TProvider>
 
     public TProvider Provider
     {

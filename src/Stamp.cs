@@ -159,7 +159,7 @@ public class Stamp : MonoBehaviour
 		GetComponentInParent<Rigidbody2D>().angularDrag = 500;
 
 		GameObject[] wheel = new GameObject[2];
-		Vector2[] W = new Vector2[2];
+		Vector2[] anchors = new Vector2[2];
 		wheel[0] = (GameObject)Instantiate(WheelPrefab);
 		wheel[1] = (GameObject)Instantiate(WheelPrefab);
 		wheel[0].name = "Wheel 1";
@@ -176,16 +176,16 @@ public class Stamp : MonoBehaviour
 		wheel[0].transform.localScale *= 2.5f;
 		wheel[1].transform.localScale *= 2.5f;
 
-		var BikeFragment = GetComponentInParent<BoxCollider2D>();
+		var boxCollider = GetComponentInParent<BoxCollider2D>();
 
 		// Anchors in body-local space; for size (2,1): W0 = (2,-1) - (0.3,0) = (1.7,-1), W1 =
 		// (-2,-1) + (0.3,0) = (-1.7,-1), halved to (0.85,-0.5) and (-0.85,-0.5).
-		W[0] = BikeFragment.size + Vector2.down * BikeFragment.size.y * 2;
-		W[1] = W[0] + Vector2.left * BikeFragment.size.x * 2;
-		W[0] += Vector2.left * BikeFragment.size.x * .15f;
-		W[1] += Vector2.right * BikeFragment.size.x * .15f;
-		W[0].Scale(new Vector2(.5f, .5f));
-		W[1].Scale(new Vector2(.5f, .5f));
+		anchors[0] = boxCollider.size + Vector2.down * boxCollider.size.y * 2;
+		anchors[1] = anchors[0] + Vector2.left * boxCollider.size.x * 2;
+		anchors[0] += Vector2.left * boxCollider.size.x * .15f;
+		anchors[1] += Vector2.right * boxCollider.size.x * .15f;
+		anchors[0].Scale(new Vector2(.5f, .5f));
+		anchors[1].Scale(new Vector2(.5f, .5f));
 
 		for (int i = 0; i < 2; ++i)
 		{
@@ -198,7 +198,7 @@ public class Stamp : MonoBehaviour
 			motor.motorSpeed *= speed;
 			joint.motor = motor;
 
-			joint.connectedAnchor = W[i];
+			joint.connectedAnchor = anchors[i];
 			joint.connectedBody = GetComponentInParent<Rigidbody2D>();
 		}
 		attachSoundObject(bikeAudio);
@@ -219,7 +219,7 @@ public class Stamp : MonoBehaviour
 		GetComponentInParent<Rigidbody2D>().angularDrag = 500;
 
 		GameObject[] wheel = new GameObject[2];
-		Vector2[] W = new Vector2[2];
+		Vector2[] anchors = new Vector2[2];
 		wheel[0] = (GameObject)Instantiate(WheelPrefab);
 		wheel[1] = (GameObject)Instantiate(WheelPrefab);
 		wheel[0].name = "Wheel 1";
@@ -228,15 +228,15 @@ public class Stamp : MonoBehaviour
 		wheel[0].transform.position = transform.parent.position + new Vector3(0, 0, -1);
 		wheel[1].transform.position = transform.parent.position + new Vector3(0, 0, -1);
 
-		var BikeFragment = GetComponentInParent<BoxCollider2D>();
+		var boxCollider = GetComponentInParent<BoxCollider2D>();
 
 		// Same as the bike but inset by 0.3 instead of 0.15, so car wheels sit further in.
-		W[0] = BikeFragment.size + Vector2.down * BikeFragment.size.y * 2;
-		W[1] = W[0] + Vector2.left * BikeFragment.size.x * 2;
-		W[0] += Vector2.left * BikeFragment.size.x * .3f;
-		W[1] += Vector2.right * BikeFragment.size.x * .3f;
-		W[0].Scale(new Vector2(.5f, .5f));
-		W[1].Scale(new Vector2(.5f, .5f));
+		anchors[0] = boxCollider.size + Vector2.down * boxCollider.size.y * 2;
+		anchors[1] = anchors[0] + Vector2.left * boxCollider.size.x * 2;
+		anchors[0] += Vector2.left * boxCollider.size.x * .3f;
+		anchors[1] += Vector2.right * boxCollider.size.x * .3f;
+		anchors[0].Scale(new Vector2(.5f, .5f));
+		anchors[1].Scale(new Vector2(.5f, .5f));
 
 		for (int i = 0; i < 2; ++i)
 		{
@@ -248,12 +248,12 @@ public class Stamp : MonoBehaviour
 			motor.motorSpeed *= speed;
 			joint.motor = motor;
 
-			joint.connectedAnchor = W[i];
+			joint.connectedAnchor = anchors[i];
 			joint.connectedBody = GetComponentInParent<Rigidbody2D>();
 		}
 
-		wheel[0].transform.localPosition = W[0];
-		wheel[1].transform.localPosition = W[1];
+		wheel[0].transform.localPosition = anchors[0];
+		wheel[1].transform.localPosition = anchors[1];
 	}
 
 	void makeJump()

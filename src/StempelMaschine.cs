@@ -21,10 +21,10 @@ public class StempelMaschine : Triggerable
 	{
 		if(type != null && weight != null)
 		{
-			// The default text must have a second line, or go[1] is out of range.
-			string[] go = defaultText.Split('\n');
-			type.text = go[0];
-			weight.text = go[1];
+			// The default text must have a second line, or lines[1] is out of range.
+			string[] lines = defaultText.Split('\n');
+			type.text = lines[0];
+			weight.text = lines[1];
 		}
 		
 		if(passtButton != null)
@@ -58,11 +58,11 @@ public class StempelMaschine : Triggerable
     /// </summary>
     void OnTriggerEnter2D(Collider2D c)
     {
-        Transform stp = c.transform.FindChild("Label");
-        if(null != stp)
+        Transform labelTransform = c.transform.FindChild("Label");
+        if(null != labelTransform)
         {
 			Debug.Log("Sprayin' that mother fucker named " + c.name + " up!");
-            Stamp stamp = stp.GetComponent<Stamp>();
+            Stamp stamp = labelTransform.GetComponent<Stamp>();
 			// A disabled machine or one without input fields always stamps the default text.
 			if(!interactable || type == null || weight == null)
 				stamp.Label = defaultText.ToUpper();
