@@ -20,7 +20,7 @@ public class Cable : MonoBehaviour
     {
         // The joint connection is set, then the joint is removed, so the first wire hangs only
         // through Plug1's joint.
-        GameObject wire = Instantiate(WirePrefab) as GameObject;
+        GameObject wire = Instantiate(WirePrefab);
         wire.GetComponent<Joint>().connectedBody = Plug1.GetComponent<Rigidbody>();
         Destroy(wire.GetComponent<Joint>());
         wire.transform.parent = gameObject.transform;
@@ -32,7 +32,7 @@ public class Cable : MonoBehaviour
         // Each wire is placed 0.8 below the last and jointed to it; Length 1 gives only wire 0.
         for (int i = 1; i < Length; i++)
         {
-            GameObject wire2 = Instantiate(WirePrefab) as GameObject;
+            GameObject wire2 = Instantiate(WirePrefab);
             wire2.transform.parent = gameObject.transform;
             wire2.name = "Wire " + i;
             wire2.transform.position = wire.transform.position - Vector3.up * 0.8f;
@@ -52,7 +52,7 @@ public class Cable : MonoBehaviour
 
     // Macht die Wire steifer an den Enden, sodass etwas höhere schwerkraft oder hohe kraft nicht den plug direkt runterreisst
     private void Stabilize(Plug plug, string name) {
-        GameObject stabi = Instantiate(StabiPrefab, plug.transform.position, plug.transform.rotation) as GameObject;
+        GameObject stabi = Instantiate(StabiPrefab, plug.transform.position, plug.transform.rotation);
         stabi.name = name;
         stabi.GetComponent<Joint>().connectedBody = plug.GetComponent<Rigidbody>();
         stabi.transform.parent = transform;

@@ -26,7 +26,7 @@ public class Etikettenliste : MonoBehaviour
         {
             // Labels form one row 85 units apart from the prefab's position, so the third entry
             // sits 170 to the right.
-            var etk = (GameObject)Instantiate(firstPrefab, firstPrefab.transform.position + Vector3.right * (i * 85), Quaternion.identity);
+            var etk = Instantiate(firstPrefab, firstPrefab.transform.position + Vector3.right * (i * 85), Quaternion.identity);
             etk.transform.SetParent(transform, false);
             etk.GetComponent<Etikett>().dissappearsAfterUsage = entry.singleuse;
             etk.GetComponentInChildren<Text>().text = entry.text;

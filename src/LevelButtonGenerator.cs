@@ -23,13 +23,12 @@ public class LevelButtonGenerator : MonoBehaviour
             button.transform.parent = transform;
             // Passing false keeps the instantiated position as a local offset under this object.
             button.transform.SetParent(transform, false);
-            button.transform.localScale = new Vector3(1, 1, 1);
+            button.transform.localScale = Vector3.one;
             button.transform.GetComponentInChildren<Text>().text = "Level " + (i + 1);
-            // Each click handler captures its own copy of the scene name.
-            string newString = new string(s.ToCharArray());
+            // Each click handler captures its own loop's scene name.
             button.GetComponent<Button>().onClick.AddListener(() =>
             {
-                SceneManager.LoadScene(newString);
+                SceneManager.LoadScene(s);
             });
             i++;
         }

@@ -143,7 +143,7 @@ public abstract class LinkLine<TProvider, TValue> : MonoBehaviour, ILinkLine whe
 
     private void CreateParticle(Vector3 direction, float offsetLength)
     {
-        var particle = (GameObject)Instantiate(ParticlePrefab, From.transform.position + direction * offsetLength, Quaternion.identity);
+        var particle = Instantiate(ParticlePrefab, From.transform.position + direction * offsetLength, Quaternion.identity);
         particle.transform.parent = gameObject.transform;
         AdjustParticle(particle, Provider.Property.Value);
         particles.Add(particle);

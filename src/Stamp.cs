@@ -160,8 +160,8 @@ public class Stamp : MonoBehaviour
 
 		GameObject[] wheel = new GameObject[2];
 		Vector2[] anchors = new Vector2[2];
-		wheel[0] = (GameObject)Instantiate(WheelPrefab);
-		wheel[1] = (GameObject)Instantiate(WheelPrefab);
+		wheel[0] = Instantiate(WheelPrefab);
+		wheel[1] = Instantiate(WheelPrefab);
 		wheel[0].name = "Wheel 1";
 		wheel[1].name = "Wheel 2";
 		wheel[0].layer = LayerMask.NameToLayer("Fahrrad");
@@ -220,8 +220,8 @@ public class Stamp : MonoBehaviour
 
 		GameObject[] wheel = new GameObject[2];
 		Vector2[] anchors = new Vector2[2];
-		wheel[0] = (GameObject)Instantiate(WheelPrefab);
-		wheel[1] = (GameObject)Instantiate(WheelPrefab);
+		wheel[0] = Instantiate(WheelPrefab);
+		wheel[1] = Instantiate(WheelPrefab);
 		wheel[0].name = "Wheel 1";
 		wheel[1].name = "Wheel 2";
 
@@ -286,7 +286,7 @@ public class Stamp : MonoBehaviour
 	void attachSoundObject(GameObject soundObject)
 	{
 		destroyIfNotNull(transform.parent.FindChild("SoundObject"));
-		GameObject newObject = (GameObject)Instantiate(soundObject);
+		GameObject newObject = Instantiate(soundObject);
 		newObject.name = "SoundObject";
 		newObject.transform.position = transform.parent.position;
 		newObject.transform.parent = transform.parent;
